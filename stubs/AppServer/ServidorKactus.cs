@@ -22,7 +22,7 @@ namespace KNmRanhoBD.AppServer
             host.Open();
             return host;
         }
-        public static string Texto(object valor)
+        static string Texto(object valor)
         {
             if (valor == null) return "null";
             if (valor is string) return "\"" + valor + "\"";
@@ -51,10 +51,11 @@ namespace KNmRanhoBD.AppServer
         public object AS_GetRecords(string ProviderName, int Count, out int RecsOut, int Options, string CommandText, ref object[] Params, ref object OwnerData)
         {
             Mostrar("AS_GetRecords", ProviderName, Count, Options, CommandText, Params, OwnerData);
-            if (!proveedores.ContainsKey(ProviderName))
+            object guardado;
+            if (!proveedores.TryGetValue(ProviderName, out guardado))
                 throw new FaultException("El proveedor " + ProviderName + " no tiene datos");
             RecsOut = 1;
-            return proveedores[ProviderName];
+            return guardado;
         }
         public object AS_DataRequest(string ProviderName, object[] Data)
         {
@@ -96,8 +97,8 @@ namespace KNmRanhoBD.AppServer
         }
         public int Generic(object[] pDataIN, out object[] pDataOUT)
         {
-            string error;
-            Eco("Generic", pDataIN, out pDataOUT, out error);
+            Mostrar("Generic", (object)pDataIN);
+            pDataOUT = pDataIN;
             return pDataIN.Length;
         }
         public DateTime BuscarFechaServidor()

@@ -2,10 +2,14 @@ using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Runtime.InteropServices;
+using System.ServiceModel;
 using System.Text;
 using System.Text.RegularExpressions;
+using System.Threading;
 using KNmRanhoBD.AppServer;
+using KNmRanhoBD.ServiceReference;
 using Xunit;
 
 namespace KNmRanhoBD.Tests
@@ -200,9 +204,47 @@ namespace KNmRanhoBD.Tests
             Ingresar(puerto, "eva", out salida, out error);
             host.Abort();
             ServidorKactus.Abrir(puerto);
+            Assert.Throws<COMException>(() => knm.EjecutarSQL(new object[] { "select 1" }, out salida, out error));
             Assert.Equal(0, knm.EjecutarSQL(new object[] { "select 1" }, out salida, out error));
             Assert.Equal(new object[] { "select 1" }, salida);
             Assert.Equal(2, Regex.Matches(Servidor.ToString(), "ProgramLogin\\(\\[\"eva\"\\]\\)").Count);
+        }
+        // Procesa la escritura y contesta cuando el cliente ya dejó de esperar.
+        class ServidorLento : ServidorKactus, IKNmRanhoWCF
+        {
+            public new object AS_ApplyUpdates(string ProviderName, object Delta, int MaxErrors, out int ErrorCount, ref object OwnerData)
+            {
+                object resul = base.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
+                Thread.Sleep(3000);
+                return resul;
+            }
+            public new int EjecutarSQL(object[] pDataIN, out object[] pDataOUT, out string pStError)
+            {
+                int result = base.EjecutarSQL(pDataIN, out pDataOUT, out pStError);
+                Thread.Sleep(3000);
+                return result;
+            }
+        }
+        void PlazoCorto()
+        {
+            var canal = (IContextChannel)typeof(KNmRanho).GetField("com", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(knm);
+            canal.OperationTimeout = TimeSpan.FromSeconds(1);
+        }
+        [Fact]
+        public void NoReenviaLaEscrituraSiVenceElPlazo()
+        {
+            int puerto = PuertoLibre();
+            ServidorKactus.Abrir(puerto, typeof(ServidorLento));
+            object salida, owner = null;
+            string error;
+            int errores;
+            Ingresar(puerto, "lento", out salida, out error);
+            PlazoCorto();
+            Assert.Throws<COMException>(() => knm.AS_ApplyUpdates("lento", Paquete, 0, out errores, ref owner));
+            PlazoCorto();
+            Assert.Throws<COMException>(() => knm.EjecutarSQL(new object[] { "lento" }, out salida, out error));
+            Assert.Single(Regex.Matches(Servidor.ToString(), "AS_ApplyUpdates\\(\"lento\""));
+            Assert.Single(Regex.Matches(Servidor.ToString(), "EjecutarSQL\\(\\[\"lento\"\\]\\)"));
         }
     }
 }

@@ -14,10 +14,10 @@ namespace KNmRanhoBD.AppServer
     {
         Dictionary<string, object> proveedores = new Dictionary<string, object>();
 
-        public static ServiceHost Abrir(int puerto)
+        public static ServiceHost Abrir(int puerto, Type servicio = null)
         {
-            var host = new ServiceHost(typeof(ServidorKactus));
-            host.AddServiceEndpoint(typeof(IKNmRanhoWCF), new NetTcpBinding(SecurityMode.None),
+            var host = new ServiceHost(servicio ?? typeof(ServidorKactus));
+            host.AddServiceEndpoint(typeof(IKNmRanhoWCF), new NetTcpBinding(SecurityMode.Transport),
                 "net.tcp://localhost:" + puerto + "/IKNmRanhoWCF");
             host.Open();
             return host;

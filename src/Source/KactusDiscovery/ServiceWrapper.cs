@@ -8,7 +8,7 @@ namespace KactusDiscovery
         ChannelFactory<T> factory;
         public ServiceWrapper(string valueA, string valueB)
         {
-            factory = new ChannelFactory<T>(new NetTcpBinding(SecurityMode.None),
+            factory = new ChannelFactory<T>(new NetTcpBinding(SecurityMode.Transport),
                 new EndpointAddress("net.tcp://" + valueA + ":" + valueB + "/" + typeof(T).Name));
         }
         public T Channel

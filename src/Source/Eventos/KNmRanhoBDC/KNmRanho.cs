@@ -39,13 +39,10 @@ namespace KNmRanhoBD
                 if (resul == null) return DBNull.Value;
                 else return resul;
             }
-            catch (TimeoutException)
+            catch (TimeoutException err)
             {
                 InicializaServer();
-                object resul;
-                resul = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                if (resul == null) return DBNull.Value;
-                else return resul;
+                throw (new COMException(err.GetType().FullName + Message));
             }
             catch (Exception err)
             {
@@ -432,14 +429,10 @@ namespace KNmRanhoBD
                 pDataOUT = salida;
                 return result;
             }
-            catch (TimeoutException)
+            catch (TimeoutException ex)
             {
                 InicializaServer();
-                object[] datos = (object[])pDataIN;
-                object[] salida;
-                int result = com.EjecutarSQL(datos, out salida, out pStError);
-                pDataOUT = salida;
-                return result;
+                throw (new COMException(ex.GetType().FullName + "  " + Message));
             }
             catch (Exception ex)
             {

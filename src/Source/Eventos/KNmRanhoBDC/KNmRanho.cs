@@ -42,7 +42,7 @@ namespace KNmRanhoBD
             catch (TimeoutException err)
             {
                 InicializaServer();
-                throw (new COMException(err.GetType().FullName + Message));
+                throw (new COMException(err.GetType().FullName + MensajeInactividad));
             }
             catch (Exception err)
             {
@@ -117,7 +117,7 @@ namespace KNmRanhoBD
             }
             catch (TimeoutException err)
             {
-                throw (new COMException(err.GetType().FullName + Message));
+                throw (new COMException(err.GetType().FullName + MensajeInactividad));
             }
             catch (Exception err)
             {
@@ -142,7 +142,7 @@ namespace KNmRanhoBD
             }
             catch (TimeoutException err)
             {
-                throw (new COMException(err.GetType().FullName + Message));
+                throw (new COMException(err.GetType().FullName + MensajeInactividad));
             }
             catch (Exception err)
             {
@@ -166,7 +166,7 @@ namespace KNmRanhoBD
             }
             catch (TimeoutException err)
             {
-                throw (new COMException(err.GetType().FullName + Message));
+                throw (new COMException(err.GetType().FullName + MensajeInactividad));
             }
             catch (Exception err)
             {
@@ -190,7 +190,7 @@ namespace KNmRanhoBD
             }
             catch (TimeoutException err)
             {
-                throw (new COMException(err.GetType().FullName + Message));
+                throw (new COMException(err.GetType().FullName + MensajeInactividad));
             }
             catch (Exception err)
             {
@@ -213,7 +213,7 @@ namespace KNmRanhoBD
             }
             catch (TimeoutException err)
             {
-                throw (new COMException(err.GetType().FullName + Message));
+                throw (new COMException(err.GetType().FullName + MensajeInactividad));
             }
             catch (Exception err)
             {
@@ -274,11 +274,11 @@ namespace KNmRanhoBD
             }
             catch (CommunicationException ex)
             {
-                throw (new COMException(ex.GetType().FullName + Message));
+                throw (new COMException(ex.GetType().FullName + MensajeInactividad));
             }
             catch (TimeoutException ex)
             {
-                throw (new COMException(ex.GetType().FullName + Message));
+                throw (new COMException(ex.GetType().FullName + MensajeInactividad));
             }
             catch (Exception ex)
             {
@@ -297,11 +297,11 @@ namespace KNmRanhoBD
             }
             catch (CommunicationException ex)
             {
-                throw (new COMException(ex.GetType().FullName + "  " + Message));
+                throw (new COMException(ex.GetType().FullName + "  " + MensajeInactividad));
             }
             catch (TimeoutException ex)
             {
-                throw (new COMException(ex.GetType().FullName + "  " + Message));
+                throw (new COMException(ex.GetType().FullName + "  " + MensajeInactividad));
             }
             catch (Exception ex)
             {
@@ -320,11 +320,11 @@ namespace KNmRanhoBD
             }
             catch (CommunicationException ex)
             {
-                throw (new COMException(ex.GetType().FullName + "  " + Message));
+                throw (new COMException(ex.GetType().FullName + "  " + MensajeInactividad));
             }
             catch (TimeoutException ex)
             {
-                throw (new COMException(ex.GetType().FullName + "  " + Message));
+                throw (new COMException(ex.GetType().FullName + "  " + MensajeInactividad));
             }
             catch (Exception ex)
             {
@@ -346,11 +346,11 @@ namespace KNmRanhoBD
             }
             catch (CommunicationException Ex)
             {
-                throw (new COMException(Ex.GetType().FullName + "  " + Message));
+                throw (new COMException(Ex.GetType().FullName + "  " + MensajeInactividad));
             }
             catch (TimeoutException Ex)
             {
-                throw (new COMException(Ex.GetType().FullName + "  " + Message));
+                throw (new COMException(Ex.GetType().FullName + "  " + MensajeInactividad));
             }
             catch (Exception Ex)
             {
@@ -371,11 +371,11 @@ namespace KNmRanhoBD
             }
             catch (CommunicationException Ex)
             {
-                throw (new COMException(Ex.GetType().FullName + "  " + Message));
+                throw (new COMException(Ex.GetType().FullName + "  " + MensajeInactividad));
             }
             catch (TimeoutException Ex)
             {
-                throw (new COMException(Ex.GetType().FullName + "  " + Message));
+                throw (new COMException(Ex.GetType().FullName + "  " + MensajeInactividad));
             }
             catch (Exception Ex)
             {
@@ -395,11 +395,11 @@ namespace KNmRanhoBD
             }
             catch (CommunicationException ex)
             {
-                throw (new COMException(ex.GetType().FullName + "  " + Message));
+                throw (new COMException(ex.GetType().FullName + "  " + MensajeInactividad));
             }
             catch (TimeoutException ex)
             {
-                throw (new COMException(ex.GetType().FullName + "  " + Message));
+                throw (new COMException(ex.GetType().FullName + "  " + MensajeInactividad));
             }
             catch (Exception ex)
             {
@@ -432,7 +432,7 @@ namespace KNmRanhoBD
             catch (TimeoutException ex)
             {
                 InicializaServer();
-                throw (new COMException(ex.GetType().FullName + "  " + Message));
+                throw (new COMException(ex.GetType().FullName + "  " + MensajeInactividad));
             }
             catch (Exception ex)
             {
@@ -455,11 +455,11 @@ namespace KNmRanhoBD
             }
             catch (CommunicationException ex)
             {
-                throw (new COMException(ex.GetType().FullName + "  " + Message));
+                throw (new COMException(ex.GetType().FullName + "  " + MensajeInactividad));
             }
             catch (TimeoutException ex)
             {
-                throw (new COMException(ex.GetType().FullName + "  " + Message));
+                throw (new COMException(ex.GetType().FullName + "  " + MensajeInactividad));
             }
             catch (Exception ex)
             {
@@ -482,11 +482,11 @@ namespace KNmRanhoBD
             }
             catch (CommunicationException ex)
             {
-                throw (new COMException(ex.GetType().FullName + "  " + Message));
+                throw (new COMException(ex.GetType().FullName + "  " + MensajeInactividad));
             }
             catch (TimeoutException ex)
             {
-                throw (new COMException(ex.GetType().FullName + "  " + Message));
+                throw (new COMException(ex.GetType().FullName + "  " + MensajeInactividad));
             }
             catch (Exception ex)
             {
@@ -494,7 +494,7 @@ namespace KNmRanhoBD
             }
         }
         #region ImplementacionPrivada
-        string Message = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
+        string MensajeInactividad = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
         public KNmRanho()
         {
         }

@@ -2,14 +2,14 @@ using System.ServiceModel;
 
 namespace KactusDiscovery
 {
-    // Abre el canal WCF hacia el servidor de aplicaciones Kactus: valueA es el servidor y valueB el puerto.
+    // Abre el canal WCF hacia el servidor de aplicaciones Kactus en el servidor y el puerto dados.
     public class ServiceWrapper<T>
     {
         ChannelFactory<T> factory;
-        public ServiceWrapper(string valueA, string valueB)
+        public ServiceWrapper(string servidor, string puerto)
         {
             factory = new ChannelFactory<T>(new NetTcpBinding(SecurityMode.Transport),
-                new EndpointAddress("net.tcp://" + valueA + ":" + valueB + "/" + typeof(T).Name));
+                new EndpointAddress("net.tcp://" + servidor + ":" + puerto + "/" + typeof(T).Name));
         }
         public T Channel
         {

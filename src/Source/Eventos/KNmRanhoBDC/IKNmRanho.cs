@@ -9,7 +9,7 @@ namespace KNmRanhoBD
     [Guid("90F6678C-ED72-45A4-92BC-52DC3BB77667")]
     public interface IKNmRanho
     {
-        void Set_Appserver(string valueA, string valueB);
+        void Set_Appserver(string servidor, string puerto);
         int ProgramLogin(object p_data_in, out object p_data_out, out string p_txtError);
         int Generic(object pDataIN, out object pDataOUT);
         DateTime BuscarFechaServidor();

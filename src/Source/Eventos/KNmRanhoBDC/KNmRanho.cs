@@ -16,8 +16,8 @@ namespace KNmRanhoBD
         object g_data_in;
         object g_data_out;
         string g_Txterror;
-        string g_valueA;
-        string g_valueB;
+        string g_servidor;
+        string g_puerto;
         public object AS_ApplyUpdates(string ProviderName, object Delta, int MaxErrors, out int ErrorCount, ref object OwnerData)
         {
             try
@@ -500,17 +500,17 @@ namespace KNmRanhoBD
         }
         void InicializaServer()
         {
-            Set_Appserver(g_valueA, g_valueB);
+            Set_Appserver(g_servidor, g_puerto);
             if (ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1)
             {
                 throw (new COMException(g_Txterror));
             }
         }
-        public void Set_Appserver(string valueA, string valueB)
+        public void Set_Appserver(string servidor, string puerto)
         {
-            g_valueA = valueA;
-            g_valueB = valueB;
-            var connector = new KactusDiscovery.ServiceWrapper<KNmRanhoBD.ServiceReference.IKNmRanhoWCF>(valueA, valueB);
+            g_servidor = servidor;
+            g_puerto = puerto;
+            var connector = new KactusDiscovery.ServiceWrapper<KNmRanhoBD.ServiceReference.IKNmRanhoWCF>(servidor, puerto);
             com = connector.Channel;
         }
         private void OnChannelFaulted(object sender, EventArgs e)

@@ -55,7 +55,7 @@ namespace KNmRanhoBD
             if (CommandText == null) CommandText = "";
             if (Params is System.DBNull) Params = "";
             object[] data_in;
-            if (Params is object[] && !(Params is System.DBNull)) data_in = (object[])Params;
+            if (Params is object[]) data_in = (object[])Params;
             else
             {
                 data_in = new object[1];
@@ -362,8 +362,7 @@ namespace KNmRanhoBD
             try
             {
                 object[] datos = (object[])pDataIN;
-                int result = com.GenerarRMT(datos);
-                return result;
+                return com.GenerarRMT(datos);
             }
             catch (FaultException Ex)
             {
